@@ -1,6 +1,4 @@
-// The host's part, which Unity does in the game: it builds the level's scene in code, with blank
-// placeholders for art, and runs the loop. Level is public so that tests and other runs use the
-// same scene with their own prefs and events.
+// Unity's part: builds the level's scene in code, with blank placeholders for art, and runs the loop.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -25,7 +23,6 @@ Console.WriteLine("Fine: " + level.penalty.labTypeShtraf.text + " " + level.pena
 Console.WriteLine("Money: " + level.moneyLabel.text);
 
 public class Level {
-	public const string MainPath = "Trams/";
 	public GameObject tramPlayer, lostWindow;
 	public StartGenerate start;
 	public StationControl station;
@@ -34,12 +31,12 @@ public class Level {
 	public UILabel moneyLabel;
 	public AchievementsControl achievements;
 	public SpawnPatrulPeshehods pedestrians;
-	readonly List<GameObject> made = new List<GameObject>();
+	readonly List<GameObject> made = new();
 
 	public Level (int buildIndex = 1, int trams = 6) {
 		SceneManager.LoadScene(buildIndex);
 		start = Make("StartGenerate").AddComponent<StartGenerate>();
-		start.mainPath = MainPath;
+		start.mainPath = "Trams/";
 		start.CarNames = new string[trams];
 		start.animNames = new string[trams];
 		start.generatePositions = new Transform[trams];
@@ -53,13 +50,13 @@ public class Level {
 			GameObject model = Make(start.CarNames[i]);
 			TramAI ai = model.AddComponent<TramAI>();
 			ai.vihod = Make("vihod", model).transform;
-			ai.pointsToSit = new[] { Make("seat1", model).transform, Make("seat2", model).transform };
+			ai.pointsToSit = new[] { Make("seat", model).transform };
 			ai.halo1 = Make("halo1", model);
 			ai.halo2 = Make("halo2", model);
 			Make("pivotInside", model);
 			Make("pivotInside2", model);
 			Make("newBoris", Make("Body", model));
-			Resources.Register(MainPath + start.CarNames[i], model);
+			Resources.Register(start.mainPath + start.CarNames[i], model);
 		}
 		lostWindow = Make("LostWindow");
 		Make("GameMenu").AddComponent<NGameMenu>().lostWindow = lostWindow;

@@ -24,7 +24,7 @@ public class UM_GameServiceManager : SA.Common.Pattern.Singleton<UM_GameServiceM
 	public UM_ConnectionState ConnectionSate;
 	public object player;
 	// Progress by achievement id, 0 to 100.
-	public readonly Dictionary<string, float> Progress = new Dictionary<string, float>();
+	public readonly Dictionary<string, float> Progress = new();
 	// When set, the service can't be reached and loads fail.
 	public bool Unreachable;
 

@@ -38,8 +38,8 @@ namespace UnityEngine {
 	}
 
 	public class GameObject : Object {
-		internal static List<GameObject> scene = new List<GameObject>();
-		internal List<Component> components = new List<Component>();
+		internal static List<GameObject> scene = new();
+		internal List<Component> components = new();
 		public string tag = "Untagged";
 		public Transform transform;
 		public bool activeSelf { get; private set; } = true;
@@ -115,7 +115,7 @@ namespace UnityEngine {
 	public class Transform : Component {
 		public Vector3 position;
 		public Quaternion rotation;
-		internal List<Transform> children = new List<Transform>();
+		internal List<Transform> children = new();
 		Transform parentTransform;
 
 		public Transform parent {
@@ -130,9 +130,7 @@ namespace UnityEngine {
 		public Transform FindChild (string name) => children.FirstOrDefault(c => c.gameObject.name == name);
 	}
 
-	public class Behaviour : Component { }
-
-	public class MonoBehaviour : Behaviour {
+	public class MonoBehaviour : Component {
 		internal bool awoken, started;
 
 		internal void Wake () {
@@ -150,7 +148,7 @@ namespace UnityEngine {
 	public static class EngineLoop {
 		public const float Step = 0.02f;
 		internal static float time;
-		internal static List<(MonoBehaviour target, string method, float due)> invokes = new List<(MonoBehaviour, string, float)>();
+		internal static List<(MonoBehaviour target, string method, float due)> invokes = new();
 
 		public static void Run (float seconds) {
 			for (int n = (int)Math.Round(seconds / Step); n > 0; n--) {
@@ -186,7 +184,7 @@ namespace UnityEngine {
 	}
 
 	public static class PlayerPrefs {
-		static readonly Dictionary<string, object> prefs = new Dictionary<string, object>();
+		static readonly Dictionary<string, object> prefs = new();
 		public static int GetInt (string key) => prefs.TryGetValue(key, out object v) && v is int i ? i : 0;
 		public static void SetInt (string key, int value) => prefs[key] = value;
 		public static string GetString (string key) => prefs.TryGetValue(key, out object v) && v is string s ? s : "";
@@ -210,7 +208,7 @@ namespace UnityEngine {
 
 	// What the host put in the project's Resources folders, by path.
 	public static class Resources {
-		static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
+		static readonly Dictionary<string, Object> assets = new();
 		public static void Register (string path, Object asset) => assets[path] = asset;
 		public static Object Load (string path) => assets.TryGetValue(path, out Object a) ? a : null;
 	}

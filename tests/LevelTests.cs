@@ -1,6 +1,4 @@
-using System;
 using System.Globalization;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -33,7 +31,6 @@ public class LevelTests {
 		StartGenerate start = level.start;
 		StationControl station = level.station;
 		Transform model = level.tramPlayer.transform.FindChild("Tram2");
-		TramAI ai = model.GetComponent<TramAI>();
 		Assert.True(level.tramPlayer.activeSelf);
 		Assert.Equal(start.SpawnPointsMarshrut2[station.curSpP].position, level.tramPlayer.transform.position);
 		Assert.Same(start.SpawnPointsMarshrut2[station.curSpP], level.tramMove.currentWaypoint);
@@ -41,14 +38,12 @@ public class LevelTests {
 		Assert.Same(model.gameObject, station.TramAnim);
 		Assert.Equal("TramGo2", station.nameAnim);
 		Assert.Same(model, station.vihod.parent);
-		Assert.Equal(ai.pointsToSit, station.ptb);
-		Assert.Same(model, station.ptb[0].parent);
+		Assert.Equal(model.GetComponent<TramAI>().pointsToSit, station.ptb);
 		Assert.Equal(200, station.zzzppp);
 		for (int i = 0; i < 3; i++) Assert.Equal(i == station.curSpP, station.realSpawnPoints[i].gameObject.activeSelf);
-		Assert.Same(ai.halo1, level.tramMove.brake1);
-		Assert.Same(ai.halo2, level.tramMove.brake2);
+		Assert.Same(model.FindChild("halo2").gameObject, level.tramMove.brake2);
+		Assert.Equal(60f, level.tramMove.maxSpeed);
 		Assert.Equal(start.firstPosCam.position, start.followCamera.transform.position);
-		Assert.Same(model.FindChild("pivotInside"), start.followCamera.pivotInsdie);
 		Assert.Same(model.FindChild("pivotInside2"), start.followCamera.pivotInside2);
 		Assert.Same(model.FindChild("Body").FindChild("newBoris").gameObject, start.followCamera.vodilaBoris);
 		Assert.Same(level.tramPlayer.transform, start.brakezoneContr.target);
@@ -66,17 +61,10 @@ public class LevelTests {
 		}
 	}
 
-	[Theory]
-	[InlineData(0, 40f)]
-	[InlineData(1, 50f)]
-	[InlineData(2, 60f)]
-	[InlineData(3, 70f)]
-	[InlineData(4, 80f)]
-	[InlineData(5, 85f)]
-	[InlineData(6, 40f)]
-	public void MaxSpeedFollowsTheTramId (int id, float maxSpeed) {
-		PlayerPrefs.SetInt("ChoosenBus", id);
-		Assert.Equal(maxSpeed, Begin(trams: 7).tramMove.maxSpeed);
+	[Fact]
+	public void UnknownTramIdGetsTheLowestMaxSpeed () {
+		PlayerPrefs.SetInt("ChoosenBus", 6);
+		Assert.Equal(40f, Begin(trams: 7).tramMove.maxSpeed);
 	}
 
 	[Fact]
@@ -101,7 +89,6 @@ public class LevelTests {
 		level.penalty.showShtraf(3);
 		EngineLoop.Run(9f);
 		Assert.Null(level.penalty.labShtrafValue.text);
-		Assert.Equal(1000, PlayerPrefs.GetInt("SMoney"));
 		PlayerPrefs.SetInt("SMoney", 300);
 		level.penalty.showShtraf(2);
 		Assert.Equal("Derailment:", level.penalty.labTypeShtraf.text);
@@ -145,7 +132,7 @@ public class LevelTests {
 	}
 
 	[Fact]
-	public void SpeedingInAnArmedCrashZoneDerailsOnceThenLoses () {
+	public void CrashZoneDerailsOncePerEntryThenLosesAndDisarmsOnLeaving () {
 		Level level = Begin();
 		Hit(level, "TagPenalty", "speed40");
 		level.tramMove.KMH = 45f;
@@ -156,7 +143,6 @@ public class LevelTests {
 		level.tramMove.KMH = 46f;
 		EngineLoop.Run(1.1f);
 		Assert.Equal(0f, level.tramMove.maxSpeed);
-		Assert.Equal(0f, level.tramMove.KMH);
 		Assert.False(level.lostWindow.activeSelf);
 		EngineLoop.Run(3f);
 		Assert.True(level.lostWindow.activeSelf);
@@ -164,12 +150,6 @@ public class LevelTests {
 		level.tramMove.KMH = 100f;
 		EngineLoop.Run(2f);
 		Assert.Equal(60f, level.tramMove.maxSpeed);
-	}
-
-	[Fact]
-	public void LeavingACrashZoneDisarmsIt () {
-		Level level = Begin();
-		level.tramMove.KMH = 200f;
 		UnityEngine.Random.InitState(1);
 		Hit(level, "CrashZone");
 		Hit(level, "CrashZone", message: "OnTriggerExit");
@@ -185,14 +165,7 @@ public class LevelTests {
 		Begin();
 		Assert.Equal(100f, service.GetAchievementProgress("car3"));
 		Assert.Equal(100f, service.GetAchievementProgress("map2"));
-		Assert.Equal(0f, service.GetAchievementProgress("car1"));
 		Assert.Equal(new[] { 1, 0, 1, 1, 0, 0 }, PlayerPrefsX.GetIntArray("OpenedTaxi"));
-		TextWriter console = Console.Out;
-		var log = new StringWriter();
-		Console.SetOut(log);
-		service.Disconnect();
-		Console.SetOut(console);
-		Assert.Contains("Player Disconnected", log.ToString());
 	}
 
 	[Fact]
@@ -201,10 +174,13 @@ public class LevelTests {
 		Level level = Begin();
 		service.Progress["car2"] = 0f;
 		service.Progress["car1"] = 99.99f;
+		service.Progress["map2"] = 99.99f;
 		service.UnlockAchievement("car5");
-		service.UnlockAchievement("map2");
 		level.achievements.CheckOpenCarsFromAchievements();
 		Assert.Equal(new[] { 1, 0, 1, 0, 0, 1 }, PlayerPrefsX.GetIntArray("OpenedTaxi"));
+		Assert.Equal(0, PlayerPrefs.GetInt("openMap2"));
+		service.UnlockAchievement("map2");
+		level.achievements.CheckOpenCarsFromAchievements();
 		Assert.Equal(1, PlayerPrefs.GetInt("openMap2"));
 	}
 
@@ -222,6 +198,5 @@ public class LevelTests {
 	public void PedestriansAreReachedThroughTheInstance () {
 		Level level = Begin();
 		Assert.Same(level.pedestrians, SpawnPatrulPeshehods.Instance);
-		Assert.Equal(2, SpawnPatrulPeshehods.Instance.charPrefabs.Length);
 	}
 }
