@@ -107,7 +107,7 @@ public class Level {
 
 	Transform Point (string name, float z) {
 		Transform t = Make(name).transform;
-		t.position = new Vector3(0, 0, z);
+		t.position.z = z;
 		return t;
 	}
 

@@ -28,6 +28,12 @@ public class AchievementsControl : MonoBehaviour
         }
     }
 
+    private void OnDestroy() {
+        UM_GameServiceManager.OnPlayerConnected -=  OnPlayerConnected;
+        UM_GameServiceManager.OnPlayerDisconnected -=  OnPlayerDisconnected;
+        UM_GameServiceManager.ActionAchievementsInfoLoaded -=  ActionAchievementsInfoLoaded;
+    }
+
     private void OnPlayerConnected() {
 		Debug.Log("Player Connected");
 
@@ -52,6 +58,7 @@ public class AchievementsControl : MonoBehaviour
             }
 
             // Registered before the load call so the result is caught.
+            UM_GameServiceManager.ActionAchievementsInfoLoaded -=  ActionAchievementsInfoLoaded;
             UM_GameServiceManager.ActionAchievementsInfoLoaded +=  ActionAchievementsInfoLoaded;
             UM_GameServiceManager.Instance.LoadAchievementsInfo();
         } 

@@ -79,6 +79,7 @@ public class PenaltyController : MonoBehaviour {
 						SPlayerPrefs.SetInt ("SMoney", 0);
 						MoneyLabelControl.Instance.UpdateFromPrefs ();
 					}
+					minusShtraf=0;
 					goUp2=true;
 				}
 			}
@@ -133,21 +134,21 @@ public class PenaltyController : MonoBehaviour {
 	void ShowShtraf1() {
 		labTypeShtraf.text=shtr1;
 		labShtrafValue.text="-"+penalty1.ToString()+"$";
-		minusShtraf=penalty1;
+		minusShtraf+=penalty1;
 		showShtrafflag=true;
 	}
 
 	void ShowShtraf2() {
 		labTypeShtraf.text=shtr2;
 		labShtrafValue.text="-"+penalty2.ToString()+"$";
-		minusShtraf=penalty2;
+		minusShtraf+=penalty2;
 		showShtrafflag=true;
 	}
 
 	void ShowShtraf3() {
 		labTypeShtraf.text=shtr3;
 		labShtrafValue.text="-"+penalty3.ToString()+"$";
-		minusShtraf=penalty3;
+		minusShtraf+=penalty3;
 		showShtrafflag=true;
 	}
 

@@ -46,10 +46,6 @@ public class UM_GameServiceManager : SA.Common.Pattern.Singleton<UM_GameServiceM
 
 	public void LoadAchievementsInfo () => ActionAchievementsInfoLoaded?.Invoke(new UM_Result { IsFailed = Unreachable });
 
-	// A fresh service for the next run: signed out, no progress, no listeners.
-	public static void Reset () {
-		OnPlayerConnected = OnPlayerDisconnected = null;
-		ActionAchievementsInfoLoaded = null;
-		Renew();
-	}
+	// A fresh service for the next run: signed out, no progress.
+	public static void Reset () => Renew();
 }

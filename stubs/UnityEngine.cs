@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine: only the members that src/, the example and the tests call, and
-// EngineLoop, the player loop that Unity runs itself and the host steps here.
+// Stand-in for the Unity engine, as far as the scripts call it, and EngineLoop, the player loop
+// that the host steps.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -9,22 +9,18 @@ using System.Reflection;
 namespace UnityEngine {
 	public struct Vector3 {
 		public float x, y, z;
-		public Vector3 (float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
 	}
 
-	public struct Quaternion {
-		public float x, y, z, w;
-	}
+	public struct Quaternion { }
 
 	public struct Color {
-		public float r, g, b, a;
+		public float a;
 	}
 
 	public class Object {
 		public string name;
 
-		// Copies the GameObject with its children and scripts; references inside the copy point at
-		// the copy's own parts.
+		// Copies the object with its children and scripts, pointing the copy's references at its parts.
 		public static Object Instantiate (Object original, Vector3 position, Quaternion rotation) {
 			var map = new Dictionary<Object, Object>();
 			GameObject copy = ((GameObject)original).Copy(map);
@@ -224,9 +220,10 @@ namespace UnityEngine.SceneManagement {
 
 		public static Scene GetActiveScene () => new Scene { buildIndex = active };
 
-		// Loading a scene unloads the objects of the one before, and what they had pending.
+		// Loading a scene destroys the objects of the one before, and what they had pending.
 		public static void LoadScene (int sceneBuildIndex) {
 			active = sceneBuildIndex;
+			foreach (MonoBehaviour b in GameObject.scene.SelectMany(g => g.components.OfType<MonoBehaviour>())) if (b.awoken) EngineLoop.Call(b, "OnDestroy");
 			GameObject.scene.Clear();
 			EngineLoop.invokes.Clear();
 		}
