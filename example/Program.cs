@@ -11,7 +11,7 @@ PlayerPrefsX.SetIntArray("OpenedTaxi", new[] { 1, 0, 0, 0, 0, 0 });
 var level = new Level();
 EngineLoop.Run(0.1f);
 StationControl station = level.station;
-Console.WriteLine("Route: " + level.start.huivpizde);
+Console.WriteLine("Route: " + level.start.numRoute);
 Vector3 at = level.tramPlayer.transform.position;
 Console.WriteLine($"Tram: {station.TramAnim.name} at ({at.x}, {at.y}, {at.z})");
 Console.WriteLine("Current stop: " + station.realSpawnPoints[station.curSpP].gameObject.name);

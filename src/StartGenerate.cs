@@ -22,7 +22,7 @@ public class StartGenerate : MonoBehaviour {
 
 	public string mainPath;
 	public string[] CarNames,animNames;
-	public int huivpizde;
+	public int numRoute;
 	/// <summary>
 	/// The route is chosen in Awake so Start sees it. It advances on every load: build index 3
 	/// alternates 0 and 1, other scenes cycle 0, 1, 2, 0.
@@ -31,48 +31,48 @@ public class StartGenerate : MonoBehaviour {
 		int buildIndex = SceneManager.GetActiveScene().buildIndex;
 		if (buildIndex == 3)
 		{
-			huivpizde = PlayerPrefs.GetInt("numberRoute");
-			if (huivpizde == 0)
+			numRoute = PlayerPrefs.GetInt("numberRoute");
+			if (numRoute == 0)
 			{
-				huivpizde = 1;
+				numRoute = 1;
 			} else
 			{
-				huivpizde = 0;
+				numRoute = 0;
 			}
-			PlayerPrefs.SetInt("numberRoute", huivpizde);
+			PlayerPrefs.SetInt("numberRoute", numRoute);
 		} else
 		{
-			huivpizde = PlayerPrefs.GetInt("numberRoute2");
-			if (huivpizde == 0)
+			numRoute = PlayerPrefs.GetInt("numberRoute2");
+			if (numRoute == 0)
 			{
-				huivpizde = 1;
-			} else if (huivpizde == 1)
+				numRoute = 1;
+			} else if (numRoute == 1)
 			{
-				huivpizde = 2;
+				numRoute = 2;
 			} else
 			{
-				huivpizde = 0;
+				numRoute = 0;
 			}
-			PlayerPrefs.SetInt("numberRoute2", huivpizde);
+			PlayerPrefs.SetInt("numberRoute2", numRoute);
 		}
 	}
 
 	void Start () {
 		numBus = PlayerPrefs.GetInt ("ChoosenBus");
 		// Awake yields only 0 to 2, so exactly one branch assigns the spawn array.
-		if (huivpizde==0) {
+		if (numRoute==0) {
 			currSpawnPointsMarsh=SpawnPointsMarshrut1;
 			tramContr.realSpawnPoints=busStops1;
 			bot2.SetActive(true);
 			bot1.SetActive(false);
 		}
-		if (huivpizde==1) {
+		if (numRoute==1) {
 			currSpawnPointsMarsh=SpawnPointsMarshrut2;
 			tramContr.realSpawnPoints=busStops2;
 			bot1.SetActive(true);
 			bot2.SetActive(false);
 		}
-		if (huivpizde==2) {
+		if (numRoute==2) {
 			currSpawnPointsMarsh=SpawnPointsMarshrut3;
 			tramContr.realSpawnPoints=busStops3;
 			bot1.SetActive(true);

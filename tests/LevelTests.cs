@@ -51,10 +51,10 @@ public class LevelTests {
 
 	[Fact]
 	public void RouteAdvancesOnEveryLoadAndShowsItsBots () {
-		foreach (int route in new[] { 1, 0, 1 }) Assert.Equal(route, Begin(3).start.huivpizde);
+		foreach (int route in new[] { 1, 0, 1 }) Assert.Equal(route, Begin(3).start.numRoute);
 		foreach (int route in new[] { 1, 2, 0, 1 }) {
 			StartGenerate start = Begin().start;
-			Assert.Equal(route, start.huivpizde);
+			Assert.Equal(route, start.numRoute);
 			Assert.Same(new[] { start.busStops1, start.busStops2, start.busStops3 }[route], start.tramContr.realSpawnPoints);
 			Assert.Equal(route != 0, start.bot1.activeSelf);
 			Assert.Equal(route != 1, start.bot2.activeSelf);
