@@ -15,7 +15,7 @@ Console.WriteLine("Route: " + level.start.numRoute);
 Vector3 at = level.tramPlayer.transform.position;
 Console.WriteLine($"Tram: {station.TramAnim.name} at ({at.x}, {at.y}, {at.z})");
 Console.WriteLine("Current stop: " + station.realSpawnPoints[station.curSpP].gameObject.name);
-Console.WriteLine("Salary: " + station.zzzppp);
+Console.WriteLine("Salary: " + station.zarplata);
 Console.WriteLine("Max speed: " + level.tramMove.maxSpeed);
 level.tramPlayer.SendMessage("OnTriggerEnter", Level.Trigger("RedBrake", "trafficLight"));
 EngineLoop.Run(10f);

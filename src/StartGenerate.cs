@@ -96,7 +96,7 @@ public class StartGenerate : MonoBehaviour {
 		tramPlayer.GetComponent<TramMove>().brake1=curTramp.GetComponent<TramAI>().halo1;
 		tramPlayer.GetComponent<TramMove> ().brake2 = curTramp.GetComponent<TramAI> ().halo2;
 		tramContr.curSpP = rndi;
-		tramContr.zzzppp = GameInfo.Instance.zarplats[numBus];
+		tramContr.zarplata = GameInfo.Instance.zarplats[numBus];
 		tramContr.ActiveCurBusStop ();
 		
 		// Unknown tram ids fall back to 40.

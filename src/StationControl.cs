@@ -7,7 +7,7 @@ public class StationControl : MonoBehaviour {
 	public Transform vihod;
 	public Transform[] ptb;
 	public int curSpP;
-	public int zzzppp;
+	public int zarplata;
 
 	/// <summary>
 	/// The current stop becomes the one active stop of the route.

@@ -39,7 +39,7 @@ public class LevelTests {
 		Assert.Equal("TramGo2", station.nameAnim);
 		Assert.Same(model, station.vihod.parent);
 		Assert.Equal(model.GetComponent<TramAI>().pointsToSit, station.ptb);
-		Assert.Equal(200, station.zzzppp);
+		Assert.Equal(200, station.zarplata);
 		for (int i = 0; i < 3; i++) Assert.Equal(i == station.curSpP, station.realSpawnPoints[i].gameObject.activeSelf);
 		Assert.Same(model.FindChild("halo2").gameObject, level.tramMove.brake2);
 		Assert.Equal(60f, level.tramMove.maxSpeed);
