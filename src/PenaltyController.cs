@@ -67,11 +67,11 @@ public class PenaltyController : MonoBehaviour {
 				}
 				else {
 					showShtrafflag=false;
-					int zzz=SPlayerPrefs.GetInt("SMoney");
+					int money=SPlayerPrefs.GetInt("SMoney");
 					// Money is clamped at zero. For example, 50 with a fine of 80 saves 0.
-					if (zzz-minusShtraf>0) {
-						zzz = zzz - minusShtraf;
-						SPlayerPrefs.SetInt ("SMoney", zzz);
+					if (money-minusShtraf>0) {
+						money = money - minusShtraf;
+						SPlayerPrefs.SetInt ("SMoney", money);
 						MoneyLabelControl.Instance.UpdateFromPrefs ();
 					}
 					else
