@@ -93,18 +93,16 @@ public class AchievementsControl : MonoBehaviour
             }
 
             openCars = PlayerPrefsX.GetIntArray("OpenedTaxi");
-            int[] new_ = new int[openCars.Length];
-            new_ = openCars;
 
             // Only exactly 100 counts as complete. Flags are only set to 1 and never cleared, so
             // unlocks are only ever added.
             for(int i = 0; i < 5; i++) {
                 if(progresses[i] == 100f) {
-                    new_[i + 1] = 1;
+                    openCars[i + 1] = 1;
                 }
             }
 
-            PlayerPrefsX.SetIntArray("OpenedTaxi", new_);
+            PlayerPrefsX.SetIntArray("OpenedTaxi", openCars);
         }
     }
 
@@ -128,15 +126,13 @@ public class AchievementsControl : MonoBehaviour
         }
 
         openCars = PlayerPrefsX.GetIntArray("OpenedTaxi");
-        int[] new_ = new int[openCars.Length];
-        new_ = openCars;
 
         for(int i = 0; i < 5; i++) {
             if(progresses[i] == 100f) {
-                new_[i + 1] = 1;
+                openCars[i + 1] = 1;
             }
         }
 
-        PlayerPrefsX.SetIntArray("OpenedTaxi", new_);
+        PlayerPrefsX.SetIntArray("OpenedTaxi", openCars);
     }
 }
