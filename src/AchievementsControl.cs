@@ -68,10 +68,10 @@ public class AchievementsControl : MonoBehaviour
 		Debug.Log("Player Disconnected");
 	}
 
-    private void ActionAchievementsInfoLoaded(UM_Result ress) {
+    private void ActionAchievementsInfoLoaded(UM_Result result) {
         Debug.Log("ACHIEVEMNTS INFO LOADED !!!");    
         // On failure nothing is written locally.
-        if(ress.IsFailed) {
+        if(result.IsFailed) {
             Debug.Log("ACHIEVEMNTS LOAD FAILED !!!");
         } else {
             Debug.Log("ACHIEVEMNTS LOAD SACESSED !!!");
